@@ -43,6 +43,7 @@ public static class Host
                 foreach (GameObject root in Scenes.roots) root.SendMessage("OnApplicationFocus", false);
                 return "";
             case "status": return Status();
+            case "cars": return string.Join("\n", ObjectPooler.instance.poolDictionary["CarPrefab1"].Where(c => c.activeSelf).Select(c => { var a = c.GetComponent<NewCarAI>(); return $"{c.name} pos {c.transform.position} active {c.activeSelf} stop {a.stop} starting {a.starting} braking {a.isBraking} finish {a.finish} reached {a.reachedEnd} follow {a.carToFollow?.name} {a.carToFollow?.transform.position}"; })) + "\n";
             default: return "unknown command: " + line;
         }
     }

@@ -260,7 +260,7 @@ public static class Scenes
 
         // Props without colliders.
         foreach (string tag in new[] { "houseL", "houseR", "pine", "tree", "cactus", "fence", "lamp", "zahradka", "dropWarning" })
-            Pool(tag, Prefab(tag), tag == "houseL" || tag == "houseR" ? 30 : tag == "dropWarning" ? 90 : 40);
+            Pool(tag, Prefab(tag), tag == "fence" || tag == "lamp" ? 20 : tag == "dropWarning" ? 90 : 60);
         var mill = Prefab("mill");
         Go("Blades", mill.transform, 0, 8, 0).AddComponent<MlynRotate>();
         Pool("mill", mill, 30);
@@ -296,7 +296,7 @@ public static class Scenes
         Pool("icicle", icicle, 90);
         var roll = Prefab("snowRoll");
         var roller = Go("Roller", roll.transform, 0, 1, 0, "Obstacle");
-        Body(roller, true);
+        Body(roller);
         Box(roller, 2, 2, 2, false);
         Go("Ball", roller.transform);
         var move = roller.AddComponent<MoveObst>();
@@ -306,7 +306,6 @@ public static class Scenes
         move.speed = 4;
         Pool("snowRoll", roll, 10);
         var crossing = Pushable("crossingCar", "CarObst", 2);
-        crossing.GetComponent<Rigidbody>().isKinematic = true;
         move = crossing.AddComponent<MoveObst>();
         move.distance = 40;
         move.distanceStop = 5;
@@ -338,7 +337,6 @@ public static class Scenes
         ai.speedTranslate = 0.3f;
         ai.speed = 10;
         ai.unblockSpeed = 10;
-        ai.turnSpeed = 3;
         Pool("CarPrefab1", aiCar, 40);
 
         // Road pieces along +z at x 0; a side piece is 30 long, a bridge 20.
@@ -402,10 +400,10 @@ public static class Scenes
         finishPiece.GetComponent<BoxCollider>().size = new Vector3(40, 4, 4);
         finishPiece.GetComponent<BoxCollider>().center = new Vector3(0, 0, -10);
         Box(Go("End", finishPiece.transform, 0, 0, -12, "End"), 12, 2, 1, true);
-        finish.pointForCar = Go("PointForCar", finishPiece.transform, 0, 0, 4);
+        finish.pointForCar = Go("PointForCar", finishPiece.transform, 0, 0, 14);
         finish.pointForGate = Go("PointForGate", finishPiece.transform, 0, 0, 12);
         finish.firstEnd = new[] { Go("FirstEndL", finishPiece.transform, -7, 0, -2).transform, Go("FirstEndR", finishPiece.transform, 7, 0, -2).transform };
-        finish.secondEnd = new[] { Go("SecondEndL", finishPiece.transform, -150, 0, 5).transform, Go("SecondEndR", finishPiece.transform, 150, 0, 5).transform };
+        finish.secondEnd = new[] { Go("SecondEndL", finishPiece.transform, -150, 0, -5).transform, Go("SecondEndR", finishPiece.transform, 150, 0, -5).transform };
         finish.fireworks = Enumerable.Range(0, 3).Select(i => Go("Firework" + i, finishPiece.transform, -6 + i * 6, 5, 8)).ToArray();
         foreach (GameObject fw in finish.fireworks) fw.AddComponent<ParticleSystem>();
         Pool("finishRoad", finishPiece, 3);
@@ -415,6 +413,7 @@ public static class Scenes
 
         var road = Go("RoadSpawner").AddComponent<RoadSpawner>();
         road.player = player;
+        road.roadDespawn = 40;
         road.bridgeList = new List<GameObject>();
         road.snowColor = new Color(0.95f, 0.95f, 1);
         road.greenColor = new Color(0.3f, 0.7f, 0.3f);

@@ -108,7 +108,8 @@ namespace UnityEngine
             if (body != null && body.gameObject != self.gameObject) body.gameObject.SendMessage(message, arg);
         }
 
-        /// <summary>Moves the non-kinematic body that the other moved into out along the axis of least overlap.</summary>
+        /// <summary>Moves the non-kinematic body that the other moved into out along the horizontal axis of least overlap (nothing falls, so
+        /// nothing is pushed up or down).</summary>
         static void PushOut(Rigidbody a, Rigidbody b, Vector3 aMin, Vector3 aMax, Vector3 bMin, Vector3 bMax)
         {
             bool aMovable = a != null && !a.isKinematic, bMovable = b != null && !b.isKinematic;
@@ -121,10 +122,8 @@ namespace UnityEngine
             Rigidbody pushed = aMovable ? a : b;
             float sign = aMovable ? 1 : -1;
             float dx = aMin.x + aMax.x > bMin.x + bMax.x ? bMax.x - aMin.x : bMin.x - aMax.x;
-            float dy = aMin.y + aMax.y > bMin.y + bMax.y ? bMax.y - aMin.y : bMin.y - aMax.y;
             float dz = aMin.z + aMax.z > bMin.z + bMax.z ? bMax.z - aMin.z : bMin.z - aMax.z;
-            Vector3 push = Mathf.Abs(dx) <= Mathf.Abs(dy) && Mathf.Abs(dx) <= Mathf.Abs(dz) ? new Vector3(dx, 0, 0)
-                : Mathf.Abs(dy) <= Mathf.Abs(dz) ? new Vector3(0, dy, 0) : new Vector3(0, 0, dz);
+            Vector3 push = Mathf.Abs(dx) <= Mathf.Abs(dz) ? new Vector3(dx, 0, 0) : new Vector3(0, 0, dz);
             pushed.transform.position += push * sign;
         }
 
