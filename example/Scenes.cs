@@ -400,7 +400,7 @@ public static class Scenes
         finishPiece.GetComponent<BoxCollider>().size = new Vector3(40, 4, 4);
         finishPiece.GetComponent<BoxCollider>().center = new Vector3(0, 0, -10);
         Box(Go("End", finishPiece.transform, 0, 0, -12, "End"), 12, 2, 1, true);
-        finish.pointForCar = Go("PointForCar", finishPiece.transform, 0, 0, 14);
+        finish.pointForCar = Go("PointForCar", finishPiece.transform, 0, 0, 14.1f);
         finish.pointForGate = Go("PointForGate", finishPiece.transform, 0, 0, 12);
         finish.firstEnd = new[] { Go("FirstEndL", finishPiece.transform, -7, 0, -2).transform, Go("FirstEndR", finishPiece.transform, 7, 0, -2).transform };
         finish.secondEnd = new[] { Go("SecondEndL", finishPiece.transform, -150, 0, -5).transform, Go("SecondEndR", finishPiece.transform, 150, 0, -5).transform };

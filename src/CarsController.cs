@@ -55,11 +55,11 @@ public class CarsController : MonoBehaviour {
     }
 
     public void CheckCars() {
-        // With no freed cars the level ends straight away, and touch and play stay on.
+        // With no freed cars the level ends straight away.
         if(tookCars == 0) {
             Debug.Log("Prišli všetky auta");
             TouchController.instance.canTouch = true;
-            TouchController.instance.isGame = true;
+            TouchController.instance.isGame = false;
             StartCoroutine(Oneskorenie());
         }
     }
