@@ -119,7 +119,7 @@ public static class Host
 
     static string Press(SkinButton button)
     {
-        if (!button.GetComponent<Button>().interactable) return "button disabled";
+        if (!button.GetComponent<Button>().interactable) return "button disabled\n";
         button.OnClick();
         return "";
     }

@@ -114,7 +114,7 @@ public static class Scenes
         }
         car.carBody = bodies[0];
         car.PlowGameObject = Go("Plow", player.transform, 0, 0, 2.5f, tag: "End");
-        Box(car.PlowGameObject, 3, 2, 1.5f, true);
+        Box(car.PlowGameObject, 3, 2, 2.5f, true);
         car.PlowGameObject.AddComponent<Plow>();
         car.PlowCollider = Go("PlowCollider", car.PlowGameObject.transform, 0, 0, 0.4f);
         Box(car.PlowCollider, 3, 1.5f, 1, false);
@@ -266,7 +266,7 @@ public static class Scenes
         Pool("mill", mill, 30);
 
         var truck = Prefab("truck", "HardObstacle");
-        Box(truck, 2.5f, 3, 6, true);
+        Box(truck, 2.5f, 3, 7, false);
         Pool("truck", truck, 60);
         GameObject Pushable(string name, string tag, float size)
         {
@@ -437,8 +437,8 @@ public static class Scenes
         obstacles.roads = new List<GameObject>();
         Transform Point(string name, float x, float z) => Go(name, obstaclesGo.transform, x, 0, z).transform;
         obstacles.truckObsScript = obstaclesGo.AddComponent<TruckObstacles>();
-        obstacles.truckObsScript.bottomTruckPos = new[] { Point("BottomR", 3.5f, -8), Point("BottomL", -3.5f, -8) };
-        obstacles.truckObsScript.upperTruckPos = new[] { Point("UpperR", 3.5f, 9), Point("UpperL", -3.5f, 9) };
+        obstacles.truckObsScript.bottomTruckPos = new[] { Point("BottomR", 5.5f, -8), Point("BottomL", -5.5f, -8) };
+        obstacles.truckObsScript.upperTruckPos = new[] { Point("UpperR", 5.5f, 9), Point("UpperL", -5.5f, 9) };
         obstacles.truckObsScript.middleSmallPos = new[] { Point("Middle0", 0, -4), Point("Middle1", 0, 4) };
         obstacles.droppingObsScript = obstaclesGo.AddComponent<DroppingObstacles>();
         obstacles.droppingObsScript.basicDoubleLeftPoint = new Vector3(-3, 0, 0);
