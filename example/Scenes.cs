@@ -98,6 +98,7 @@ public static class Scenes
         Box(player, 2.4f, 2, 4.5f, false);
         var car = player.AddComponent<CarMove>();
         car.carMove = false;
+        car.StartSpawining = true;
         car.speedTranslate = 0.25f;
         car.Rotation_Smoothness = 5;
         car.heightOfSnow = 0.05f;
