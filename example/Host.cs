@@ -43,7 +43,6 @@ public static class Host
                 foreach (GameObject root in Scenes.roots) root.SendMessage("OnApplicationFocus", false);
                 return "";
             case "status": return Status();
-            case "cars": return string.Join("\n", ObjectPooler.instance.poolDictionary["CarPrefab1"].Where(c => c.activeSelf).Select(c => { var a = c.GetComponent<NewCarAI>(); return $"{c.name} pos {c.transform.position} active {c.activeSelf} stop {a.stop} starting {a.starting} braking {a.isBraking} finish {a.finish} reached {a.reachedEnd} follow {a.carToFollow?.name} {a.carToFollow?.transform.position}"; })) + "\n";
             default: return "unknown command: " + line;
         }
     }
@@ -61,9 +60,9 @@ public static class Host
         return output.ToString();
     }
 
-    static void Touch(TouchPhase phase, float x)
+    static void Touch(TouchPhase phase, float x, float dy = 0)
     {
-        Input.FeedTouch(new Touch { fingerId = 0, phase = phase, position = new Vector2(x, UnityEngine.Screen.height / 3f) });
+        Input.FeedTouch(new Touch { fingerId = 0, phase = phase, position = new Vector2(x, UnityEngine.Screen.height / 3f + dy) });
         Engine.Frame();
     }
 
@@ -75,14 +74,14 @@ public static class Host
         EventSystem.current.pointerOverUI = false;
     }
 
-    /// <summary>A touch that moves dx pixels sideways over six frames.</summary>
-    public static void Drag(float dx, bool onUI = false)
+    /// <summary>A touch that moves dx pixels sideways (and dy up) over six frames.</summary>
+    public static void Drag(float dx, bool onUI = false, float dy = 0)
     {
         float x = UnityEngine.Screen.width / 2f;
         EventSystem.current.pointerOverUI = onUI;
         Touch(TouchPhase.Began, x);
-        for (int i = 1; i <= 6; i++) Touch(TouchPhase.Moved, x + dx * i / 6);
-        Touch(TouchPhase.Ended, x + dx);
+        for (int i = 1; i <= 6; i++) Touch(TouchPhase.Moved, x + dx * i / 6, dy * i / 6);
+        Touch(TouchPhase.Ended, x + dx, dy);
         EventSystem.current.pointerOverUI = false;
     }
 
