@@ -15,7 +15,7 @@ namespace UnityEngine
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
     }
 
-    public enum SystemLanguage { English, German, French, Spanish, Portuguese, Italian, Russian, Slovak, Czech, Polish, Dutch, Unknown }
+    public enum SystemLanguage { English, German, French, Spanish, Portuguese, Italian, Russian, Slovak, Unknown }
 
     public static class Application
     {

@@ -129,7 +129,6 @@ namespace UnityEngine
         }
 
         public override string name { get => goName; set => goName = value; }
-        public GameObject gameObject => this;
         public bool activeSelf => active;
         public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
         public bool CompareTag(string t) => tag == t;
@@ -162,7 +161,7 @@ namespace UnityEngine
             if (active == value) return;
             active = value;
             if (value) Engine.Wake(this);
-            else Engine.StopCoroutinesUnder(this);
+            else Engine.StopInactiveCoroutines();
         }
 
         public void SendMessage(string method, object value)
