@@ -33,8 +33,8 @@ public class ObstacleTests
         Assert.NotEmpty(Game.Active("truck"));
 
         Game.Start(4);
-        (o, o = ObstaclesController.instance).Item2.truckSpawnRate = 0;
-        (o.droppingSpawnRate, o.carsAndSmallSpawnRate) = (0.5f, 0.5f);
+        o = ObstaclesController.instance;
+        (o.truckSpawnRate, o.droppingSpawnRate, o.carsAndSmallSpawnRate) = (0, 0.5f, 0.5f);
         Host.Tap();
         Assert.Empty(Game.Active("truck"));
         Assert.NotEmpty(o.droppingObsScript.floatingObjects);
