@@ -81,7 +81,7 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60;
+        const float fieldOfView = 60;
 
         public static Camera main => Engine.cameras.FirstOrDefault(c => !c.destroyed && c.gameObject.activeInHierarchy && c.tag == "MainCamera");
 

@@ -180,7 +180,6 @@ namespace UnityEngine
         public override string name { get => owner.name; set => owner.name = value; }
         public T GetComponent<T>() => owner.GetComponent<T>();
         public Component GetComponent(string type) => owner.GetComponent(type);
-        public bool CompareTag(string t) => owner.tag == t;
 
         internal T GetComponentInParent<T>() where T : Component
         {

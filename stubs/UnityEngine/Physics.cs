@@ -53,7 +53,6 @@ namespace UnityEngine
     public class Collision
     {
         public GameObject gameObject { get; internal set; }
-        public Collider collider { get; internal set; }
     }
 
     internal static class Physics
@@ -103,7 +102,7 @@ namespace UnityEngine
 
         static void Deliver(Collider self, Rigidbody body, bool trigger, string message, Collider other, Rigidbody otherBody)
         {
-            object arg = trigger ? other : new Collision { collider = other, gameObject = otherBody != null ? otherBody.gameObject : other.gameObject };
+            object arg = trigger ? other : new Collision { gameObject = otherBody != null ? otherBody.gameObject : other.gameObject };
             self.gameObject.SendMessage(message, arg);
             if (body != null && body.gameObject != self.gameObject) body.gameObject.SendMessage(message, arg);
         }
