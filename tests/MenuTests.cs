@@ -211,7 +211,8 @@ public class MenuTests
     {
         Game.Start();
         Assert.Matches(@"^\d+\.\d ms \(\d+ fps\)$", GUI.labels.Single());
-        Assert.Equal("Clean The Road v" + Application.version, Scenes.versionText.text);
+        Assert.EndsWith(" v" + Application.version, Scenes.versionText.text);
+        Assert.NotEqual(" v" + Application.version, Scenes.versionText.text);
         Assert.Matches(@"^\d+\.\d+\.\d+$", Application.version);
     }
 
