@@ -379,8 +379,9 @@ public static class Scenes
             var block = Go("Block", road, x, 1, 2, "Block");
             Box(block, 2, 2, 4, true);
             block.AddComponent<Block>();
-            Go("Coin", Go("ParkedCar", block.transform, x * 0.6f, 0, -2).transform, 0, 1, 0);
-            return block;
+            var parkedCar = Go("ParkedCar", block.transform, x * 0.6f, 0, -2);
+            Go("Coin", parkedCar.transform, 0, 1, 0);
+            return parkedCar;
         }
         sideCar.leftRoad = Go("LeftRoad", withCar.transform);
         sideCar.BlockLeft = Block(sideCar.leftRoad.transform, -5);

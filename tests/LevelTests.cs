@@ -96,8 +96,15 @@ public class LevelTests
         Assert.Contains(side.MyCar, CarsController.instance.AiCars);
         Assert.True(side.MyCar.GetComponent<NewCarAI>().starting);
         Assert.Equal(SoundController.instance.freeCarSound, SoundController.instance.engineSound.lastOneShot);
-        Assert.True(Game.RunUntil(() => MoneyLevelController.instance.money == 1, 3));
-        Assert.Equal("1", Game.UI.CoinsText.text);
+
+        // The piece is laid out again with its car on the same side, as when the pool reuses it in a later
+        // level: that car can be freed too.
+        bool right = side.right;
+        do side.SetRoad(true); while (side.right != right);
+        Game.Place(Game.Player, side.right ? 3.4f : -3.4f, side.transform.position.z - 4);
+        Assert.True(Game.RunUntil(() => CarsController.instance.tookCars == 2, 8));
+        Assert.True(Game.RunUntil(() => MoneyLevelController.instance.money == 2, 3));
+        Assert.Equal("2", Game.UI.CoinsText.text);
     }
 
     [Fact]

@@ -129,12 +129,12 @@ public class ObstacleTests
         Game.Start();
         Host.Tap();
         var side = ObstaclesController.instance.roads[0].GetComponent<SideRoadWithCar>();
-        var block = side.right ? side.BlockRight : side.BlockLeft;
+        var parkedCar = side.right ? side.BlockRight : side.BlockLeft;
         float sign = side.right ? 1 : -1;
         Game.Place(Game.Player, 1.5f * sign, Z);
-        Game.Spawn("obstacleCar", 3.5f * sign, block.transform.position.z - 8);
+        Game.Spawn("obstacleCar", 3.5f * sign, parkedCar.transform.parent.position.z - 8);
         Assert.True(Game.RunUntil(() => CarsController.instance.tookCars == 1, 8));
-        Assert.False(block.transform.GetChild(0).gameObject.activeSelf);
+        Assert.False(parkedCar.activeSelf);
         Assert.InRange(Mathf.Abs(Game.Player.transform.position.x), 1.4f, 1.6f);
 
         var cone = Game.Spawn("cone", 0, Game.Active("finishRoad")[0].transform.position.z - 10);
