@@ -58,7 +58,7 @@ public class CarsController : MonoBehaviour {
         // With no freed cars the level ends straight away.
         if(tookCars == 0) {
             Debug.Log("Prišli všetky auta");
-            TouchController.instance.canTouch = true;
+            TouchController.instance.canTouch = false;
             TouchController.instance.isGame = false;
             StartCoroutine(Oneskorenie());
         }

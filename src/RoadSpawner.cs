@@ -159,6 +159,7 @@ public class RoadSpawner : MonoBehaviour
         ObstaclesController.instance.roads.Clear();
         CameraController.instance.Unzoom();
         CarsController.instance.player.GetComponent<CarMove>().carMove = true;
+        CarsController.instance.player.GetComponent<CarMove>().setStraight = false;
 
 
         // Start marker, 14 side pieces, finish marker, then two bridges past the finish.

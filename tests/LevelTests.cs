@@ -152,6 +152,26 @@ public class LevelTests
     }
 
     [Fact]
+    public void ATapJustAfterTheFinishIsIgnoredAndOneWhileTheCarStillStopsStartsALevelThatDrivesOn()
+    {
+        Game.Start();
+        Host.Tap();
+        Assert.True(Game.RunUntil(() => !TouchController.instance.isGame, 45));
+        Host.Run(0.2f);
+        Host.Tap();
+        Assert.False(TouchController.instance.isGame);
+        Host.Run(0.6f);
+        Assert.True(Game.Car.setStraight);
+        float stop = Game.Active("finishRoad")[0].GetComponent<FinishRoad>().pointForCar.transform.position.z;
+        Host.Tap();
+        Host.Run(15);
+        Assert.Equal(2, MoneyLevelController.instance.level);
+        Assert.True(TouchController.instance.isGame);
+        Assert.True(Game.Car.carMove);
+        Assert.True(Game.Player.transform.position.z > stop + 100);
+    }
+
+    [Fact]
     public void ArrivingCarsAreSentToTheirEndPointsAndCounted()
     {
         Game.Start();
