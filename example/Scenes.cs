@@ -198,7 +198,7 @@ public static class Scenes
 
         var scroll = Go("SkinScroll", ui.SkinsUI.transform, rect: true);
         var scrollRect = scroll.AddComponent<ScrollRect>();
-        scroll.AddComponent<UI_InfiniteScroll>();
+        scroll.AddComponent<UI_InfiniteScroll>().spacing = 200;
         var ensure = scroll.AddComponent<ScrollRectEnsureVisible>();
         ui.parentForSpawnsSkins = Go("Content", Go("Viewport", scroll.transform, rect: true).transform, rect: true);
         scrollRect.content = (RectTransform)ui.parentForSpawnsSkins.transform;

@@ -41,6 +41,19 @@ public class MenuTests
         Host.Click("buy");
         Assert.Equal(5, MoneyLevelController.instance.money);
         Assert.Contains("Red", Game.Triggers(Game.UI.CoinUI));
+
+        // The carousel wraps round, so each later buy scrolls to its skin's button and stops there.
+        MoneyLevelController.instance.AddMoney(40);
+        for (int buy = 0; buy < 2; buy++)
+        {
+            Host.Click("buy");
+            Host.Run(2);
+            var content = Game.UI.parentForSpawnsSkins.transform;
+            float stopped = content.localPosition.x;
+            Host.Run(0.5f);
+            Assert.Equal(stopped, content.localPosition.x);
+            Assert.InRange(content.parent.parent.InverseTransformPoint(skins.scrollRect.targetForScroll.position).x, -45, 45);
+        }
         Host.Click("close-skins");
         Assert.Equal(BackController.State.Menu, BackController.instance.actualState);
     }

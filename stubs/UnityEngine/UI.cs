@@ -27,15 +27,28 @@ namespace UnityEngine.UI
 
 namespace UnityEngine.UI.Extensions
 {
-    /// <summary>Init takes the items under the scroll's content.</summary>
-    public class UI_InfiniteScroll : Behaviour
+    /// <summary>
+    /// Init lays the items under the scroll's content out in a row, spacing apart; as the content moves, an item
+    /// that has left the row's left end goes to its right end, so the row never runs out.
+    /// </summary>
+    public class UI_InfiniteScroll : MonoBehaviour
     {
+        public float spacing;
         public List<RectTransform> items = new List<RectTransform>();
 
         public void Init()
         {
             items.Clear();
             foreach (Transform child in GetComponent<ScrollRect>().content) items.Add((RectTransform)child);
+            for (int i = 0; i < items.Count; i++) items[i].anchoredPosition = new Vector2(i * spacing, 0);
+        }
+
+        void LateUpdate()
+        {
+            float row = items.Count * spacing;
+            foreach (RectTransform item in items)
+                if (transform.InverseTransformPoint(item.position).x < -row / 2)
+                    item.anchoredPosition = new Vector2(item.anchoredPosition.x + row, item.anchoredPosition.y);
         }
     }
 }
