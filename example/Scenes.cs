@@ -463,7 +463,6 @@ public static class Scenes
         shapeRunner.gameObject.AddComponent<Animator>();
         shapeRunner.transform.localScale = new Vector3(3, 3, 1);
         shapeRunner.CastQuad = Go("CastQuad", null, 0, -1000, -20);
-        shapeRunner.playerSpeed = 0.1f;
     }
 
     static void Label(GameObject screen, string id, CASE_TYPE caseType)

@@ -204,7 +204,7 @@ public class CarMove : MonoBehaviour
         // Steer is the sideways share of the direction to the point, scaled to at most plus or
         // minus 30 degrees.
         float steerAngle = (relativePoint.x / relativePoint.magnitude) * 30f;
-        TouchController.instance.carSliderValue = steerAngle + transform.rotation.eulerAngles.x;
+        TouchController.instance.carSliderValue = steerAngle + transform.rotation.eulerAngles.y;
         // Auto-drive ends once the car is within 0.21 of the road centre and past the point in z;
         // then it stops and the engine sound ends.
         if(Mathf.Abs(transform.position.x) < 0.21f && transform.position.z - goToPoint.transform.position.z > 0) {

@@ -42,9 +42,8 @@ public class CarsAndSmallObstacles : MonoBehaviour
 		if (Random.value < 0.25f)
 		{
 			GameObject obst = null;
-			// Retries until the pool returns an object, which never ends if every object in the
-			// chosen pools stays active.
-			while (obst == null)
+			// Retries until the pool returns an object, and gives up after spawnTries misses.
+			for (int tries = 0; obst == null && tries < ObjectPooler.spawnTries; tries++)
 			{
 				string tag = ObjectsAndObsatcles.instance.GetRandomStringAcctualSeason(ObjectsAndObsatcles.ObjectType.Small);
 				obst = ObjectPooler.instance.SpawnFromPool(tag, pos, Quaternion.identity);
@@ -61,7 +60,7 @@ public class CarsAndSmallObstacles : MonoBehaviour
 			if (Random.value < 0.5f)
 			{
 				GameObject obst = null;
-				while (obst == null)
+				for (int tries = 0; obst == null && tries < ObjectPooler.spawnTries; tries++)
 				{
 					string tag = ObjectsAndObsatcles.instance.GetRandomStringAcctualSeason(ObjectsAndObsatcles.ObjectType.Destroyable);
 					obst = ObjectPooler.instance.SpawnFromPool(tag, pos, Quaternion.identity);
@@ -77,7 +76,7 @@ public class CarsAndSmallObstacles : MonoBehaviour
 				if (Random.value < 0.75f)
 				{
 					GameObject car = null;
-					while (car == null)
+					for (int tries = 0; car == null && tries < ObjectPooler.spawnTries; tries++)
 					{
 						string tag = ObjectsAndObsatcles.instance.GetRandomStringAcctualSeason(ObjectsAndObsatcles.ObjectType.Cars);
 						car = ObjectPooler.instance.SpawnFromPool(tag, pos, Quaternion.identity);

@@ -91,7 +91,7 @@ public class DroppingObstacles : MonoBehaviour
             for (int j = 0; j < 3; j++)
             {
                 GameObject obj = null;
-                while(obj == null)
+                for (int tries = 0; obj == null && tries < ObjectPooler.spawnTries; tries++)
                 {
                     string nameToSpawn = ObjectsAndObsatcles.instance.GetRandomStringAcctualSeason(ObjectsAndObsatcles.ObjectType.Dropping);
                     // Spawned high at y 100 and held in floatingObjects until CheckForDrop
@@ -114,7 +114,7 @@ public class DroppingObstacles : MonoBehaviour
                 }
 
                 obj = null;
-                while (obj == null)
+                for (int tries = 0; obj == null && tries < ObjectPooler.spawnTries; tries++)
                 {
                     string nameToSpawn = ObjectsAndObsatcles.instance.GetRandomStringAcctualSeason(ObjectsAndObsatcles.ObjectType.Dropping);
                     Vector3 posToSpawn = new Vector3(listRightXPos[i], 100, listZPos[j] + road.transform.position.z);

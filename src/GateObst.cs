@@ -68,7 +68,7 @@ public class GateObst : MonoBehaviour
             gateR.transform.localPosition = Vector3.Lerp(gateR.transform.localPosition, posGoToR, speed * Time.deltaTime);
             gateL.transform.localPosition = Vector3.Lerp(gateL.transform.localPosition, posGoToL, speed * Time.deltaTime);
 
-            if(Vector3.Distance(posGoToR, gateR.transform.position) < 1)
+            if(Vector3.Distance(posGoToR, gateR.transform.localPosition) < 1)
             {
                 open = false;
             }

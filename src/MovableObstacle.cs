@@ -13,7 +13,7 @@ public class MovableObstacle : MonoBehaviour
         if (Random.value > 0.5f)
         {
             GameObject obj = null;
-            while (obj == null)
+            for (int tries = 0; obj == null && tries < ObjectPooler.spawnTries; tries++)
             {
                 string nameToSpawn = ObjectsAndObsatcles.instance.GetRandomStringAcctualSeason(ObjectsAndObsatcles.ObjectType.Rollable);
                 obj = ObjectPooler.instance.SpawnFromPool(nameToSpawn, pointForSpawn.position, Quaternion.identity);

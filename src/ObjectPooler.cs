@@ -9,6 +9,8 @@ using UnityEngine;
 public class ObjectPooler : MonoBehaviour
 {
     public static ObjectPooler instance;
+    // Spawn loops that re-pick a random tag give up after this many null results.
+    public const int spawnTries = 10;
 
     [System.Serializable]
     public class Pool
@@ -51,9 +53,14 @@ public class ObjectPooler : MonoBehaviour
         }
 
         // Dequeues the oldest object and always puts it back at the tail, so the queue keeps its
-        // size.
+        // size. Live objects are passed over for the next one.
         GameObject objectToSpawn = poolDictionary[tag].Dequeue();
-        // If the oldest object is still active the pool is exhausted; it returns null instead of
+        for (int i = 0; i < poolDictionary[tag].Count && objectToSpawn.activeSelf; i++)
+        {
+            poolDictionary[tag].Enqueue(objectToSpawn);
+            objectToSpawn = poolDictionary[tag].Dequeue();
+        }
+        // If every object is still active the pool is exhausted; it returns null instead of
         // reusing a live object.
         if (objectToSpawn.activeSelf)
         {

@@ -123,7 +123,7 @@ public class Player : MonoBehaviour
         if (speedMultiplier > 2f) speedMultiplier = 2;
 
         // x is forced to 0 every step, keeping the player on the center line.
-        rb.GetComponent<Transform>().position = new Vector3(0, rb.GetComponent<Transform>().position.y, rb.GetComponent<Transform>().position.z + (Time.deltaTime) + (playerSpeed * speedMultiplier));
+        rb.GetComponent<Transform>().position = new Vector3(0, rb.GetComponent<Transform>().position.y, rb.GetComponent<Transform>().position.z + (Time.deltaTime) * (playerSpeed * speedMultiplier));
     }
 
     void UpdateSize()

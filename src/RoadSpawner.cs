@@ -133,10 +133,10 @@ public class RoadSpawner : MonoBehaviour
     GameObject SpawnRoad(RoadType road) {
         ActualPosition += road.offset;
         GameObject boughtObject = ObjectPooler.instance.SpawnFromPool(road.name, new Vector3(0, 0, ActualPosition), Quaternion.identity);
-        // Returns null when the pool is empty; ActualPosition has then advanced only half an
-        // offset, and callers here dereference the result without checking.
+        // Returns null when the pool is empty, with ActualPosition back where it was.
         if(boughtObject == null) {
             Debug.Log("No pooled road " + road.name);
+            ActualPosition -= road.offset;
             return null;
         }
         ActualPosition += road.offset;
@@ -163,13 +163,13 @@ public class RoadSpawner : MonoBehaviour
 
 
         // Start marker, 14 side pieces, finish marker, then two bridges past the finish.
-        SpawnRoad(bridgeStart).GetComponent<FinishRoad>().Init();
+        SpawnRoad(bridgeStart)?.GetComponent<FinishRoad>().Init();
 
         for (int i = 0; i < 14; i++) {
             SpawnSnowedRoad();
         }
 
-        SpawnRoad(finishRoad).GetComponent<FinishRoad>().Init();
+        SpawnRoad(finishRoad)?.GetComponent<FinishRoad>().Init();
 
         ObstaclesController.instance.SetObstacles();
         SpawnRoad(bridge);
@@ -182,6 +182,7 @@ public class RoadSpawner : MonoBehaviour
         bool spawnSnow = true;
         if (randomCar <= 0) {
             GameObject boughtObject = SpawnRoad(roadWithCar);
+            if (boughtObject == null) return;
             boughtObject.GetComponent<SideRoadWithCar>().SetRoad(spawnSnow);
             ObstaclesController.instance.roads.Add(boughtObject);
             // Random.Range with ints gives 0 or 1, so one or two plain roads follow each road with
@@ -189,6 +190,7 @@ public class RoadSpawner : MonoBehaviour
             randomCar = Random.Range(0, 2);
         } else {
             GameObject boughtObject = SpawnRoad(onlyRoad);
+            if (boughtObject == null) return;
             boughtObject.GetComponent<SideRoad>().SetRoad(spawnSnow);
             ObstaclesController.instance.roads.Add(boughtObject);
             if (spawnSnow) {

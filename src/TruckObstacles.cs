@@ -20,7 +20,7 @@ public class TruckObstacles : MonoBehaviour
 
             if (Random.Range(0, 2) == 0)
             {
-                while (obj == null)
+                for (int tries = 0; obj == null && tries < ObjectPooler.spawnTries; tries++)
                 {
                     string nameToSpawn = ObjectsAndObsatcles.instance.GetRandomStringAcctualSeason(ObjectsAndObsatcles.ObjectType.Trucks);
                     // Random.Range(0, 2) yields only 0 or 1, so just the first two positions of
@@ -31,7 +31,7 @@ public class TruckObstacles : MonoBehaviour
 
             if (Random.Range(0, 2) == 0)
             {
-                while (obj2 == null)
+                for (int tries = 0; obj2 == null && tries < ObjectPooler.spawnTries; tries++)
                 {
                     string nameToSpawn = ObjectsAndObsatcles.instance.GetRandomStringAcctualSeason(ObjectsAndObsatcles.ObjectType.Trucks);
                     obj2 = ObjectPooler.instance.SpawnFromPool(nameToSpawn, upperTruckPos[Random.Range(0, 2)].position, Quaternion.identity);
@@ -65,7 +65,7 @@ public class TruckObstacles : MonoBehaviour
             GameObject obj = null;
             GameObject obj2 = null;
 
-            while (obj == null)
+            for (int tries = 0; obj == null && tries < ObjectPooler.spawnTries; tries++)
             {
                 string nameToSpawn = ObjectsAndObsatcles.instance.GetRandomStringAcctualSeason(ObjectsAndObsatcles.ObjectType.Trucks);
                 obj = ObjectPooler.instance.SpawnFromPool(nameToSpawn, bottomTruckPos[side].position, Quaternion.identity);
@@ -73,16 +73,18 @@ public class TruckObstacles : MonoBehaviour
 
             if (Random.Range(0, 2) == 0)
             {
-                while (obj2 == null)
+                for (int tries = 0; obj2 == null && tries < ObjectPooler.spawnTries; tries++)
                 {
                     string nameToSpawn = ObjectsAndObsatcles.instance.GetRandomStringAcctualSeason(ObjectsAndObsatcles.ObjectType.Trucks);
                     obj2 = ObjectPooler.instance.SpawnFromPool(nameToSpawn, upperTruckPos[Random.Range(0, 2)].position, Quaternion.identity);
                 }
             }
 
-            // obj is non-null here, because the loop above only exits once a spawn succeeds.
-            PoolerHarvest.instance.AddToHarvest(obj);
-            obj.transform.rotation = Quaternion.Euler(0f, Random.Range(240, 300), 0f);
+            if (obj)
+            {
+                PoolerHarvest.instance.AddToHarvest(obj);
+                obj.transform.rotation = Quaternion.Euler(0f, Random.Range(240, 300), 0f);
+            }
 
             if (obj2)
             {
@@ -106,7 +108,7 @@ public class TruckObstacles : MonoBehaviour
             {
                 GameObject obj = null;
 
-                while (obj == null)
+                for (int tries = 0; obj == null && tries < ObjectPooler.spawnTries; tries++)
                 {
                     string nameToSpawn = "";
                     if (Random.value > 0.65f)

@@ -53,6 +53,18 @@ public class LevelTests
         Assert.Contains("Show", Game.Triggers(Game.UI.FingerUI));
         Assert.Equal("gameMusic", Game.Music.clip.name);
         Assert.True(SoundController.instance.engineSound.isPlaying);
+
+        // With no free start or plain piece, the pieces that are free and the finish are still laid.
+        Game.Start();
+        foreach (string pool in new[] { "bridgeStart", "onlyRoad" })
+            foreach (var piece in ObjectPooler.instance.poolDictionary[pool])
+            {
+                piece.transform.position = new Vector3(0, -1000, 0);
+                piece.SetActive(true);
+            }
+        Host.Tap();
+        Assert.NotEmpty(ObstaclesController.instance.roads);
+        Assert.Single(Game.Active("finishRoad"));
     }
 
     [Fact]

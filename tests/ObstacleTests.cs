@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -56,7 +57,7 @@ public class ObstacleTests
     }
 
     [Fact]
-    public void DroppingObjectsHangWithAWarningAndFallWhenThePlayerNears()
+    public async Task DroppingObjectsHangWithAWarningAndFallWhenThePlayerNears()
     {
         Game.Start();
         Host.Tap();
@@ -70,6 +71,13 @@ public class ObstacleTests
         Host.Run(1);
         Assert.True(obj.transform.position.y <= -3);
         Assert.Equal(SoundController.instance.droppingSound, SoundController.instance.engineSound.lastOneShot);
+
+        // With every dropping object in use, the layout gives up instead of spinning.
+        foreach (var icicle in ObjectPooler.instance.poolDictionary["icicle"]) icicle.SetActive(true);
+        int floating = drop.floatingObjects.Count;
+        var layout = Task.Run(() => drop.SetDroppingObstacles(ObstaclesController.instance.roads.First(r => r.GetComponent<SideRoad>())));
+        Assert.Same(layout, await Task.WhenAny(layout, Task.Delay(5000)));
+        Assert.Equal(floating, drop.floatingObjects.Count);
     }
 
     [Fact]
@@ -197,7 +205,7 @@ public class ObstacleTests
     }
 
     [Fact]
-    public void PoolsRecycleTheOldestObjectAndGiveNothingWhenItIsStillActive()
+    public void PoolsRecycleTheOldestFreeObjectAndGiveNothingWhenAllAreActive()
     {
         Game.Start();
         var spawned = Enumerable.Range(0, 3).Select(i => Game.Spawn("gate", 0, 500 + i)).ToList();
