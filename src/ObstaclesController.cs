@@ -32,7 +32,7 @@ public class ObstaclesController : MonoBehaviour
     [Range(0, 1)]
     public float carsAndSmallSpawnRate = 0.2f;
 
-    private float oldA, oldB, oldC;
+    private float oldTruckSpawnRate, oldDroppingSpawnRate, oldCarsAndSmallSpawnRate;
 
     private  void Awake() {
         if (instance != null) {
@@ -49,26 +49,26 @@ public class ObstaclesController : MonoBehaviour
     /// <summary>
     /// Editor hook that keeps the three rates summing to 1: the field just edited keeps its value
     /// and the other two share the remainder in their old ratio. Example: truck moved to 0.5 with
-    /// dropping 0.2 and cars 0.2 gives i 0.5, x 1, cars 0.25, dropping 0.25.
+    /// dropping 0.2 and cars 0.2 gives remainder 0.5, ratio 1, cars 0.25, dropping 0.25.
     /// </summary>
     void OnValidate() {
-        if (truckSpawnRate != oldA) {
-            float i = 1 - truckSpawnRate;
+        if (truckSpawnRate != oldTruckSpawnRate) {
+            float remainder = 1 - truckSpawnRate;
             // Divides by the cars rate, so that rate must stay above zero; the clamp below keeps
             // every rate at least 0.0001.
-            float x = droppingSpawnRate / carsAndSmallSpawnRate;
-            carsAndSmallSpawnRate = i / (1 + x);
-            droppingSpawnRate = i - carsAndSmallSpawnRate;
-        } else if (droppingSpawnRate != oldB) {
-            float i = 1 - droppingSpawnRate;
-            float x = truckSpawnRate / carsAndSmallSpawnRate;
-            carsAndSmallSpawnRate = i / (1 + x);
-            truckSpawnRate = i - carsAndSmallSpawnRate;
-        } else if (carsAndSmallSpawnRate != oldC) {
-            float i = 1 - carsAndSmallSpawnRate;
-            float x = droppingSpawnRate / truckSpawnRate;
-            truckSpawnRate = i / (1 + x);
-            droppingSpawnRate = i - truckSpawnRate;
+            float ratio = droppingSpawnRate / carsAndSmallSpawnRate;
+            carsAndSmallSpawnRate = remainder / (1 + ratio);
+            droppingSpawnRate = remainder - carsAndSmallSpawnRate;
+        } else if (droppingSpawnRate != oldDroppingSpawnRate) {
+            float remainder = 1 - droppingSpawnRate;
+            float ratio = truckSpawnRate / carsAndSmallSpawnRate;
+            carsAndSmallSpawnRate = remainder / (1 + ratio);
+            truckSpawnRate = remainder - carsAndSmallSpawnRate;
+        } else if (carsAndSmallSpawnRate != oldCarsAndSmallSpawnRate) {
+            float remainder = 1 - carsAndSmallSpawnRate;
+            float ratio = droppingSpawnRate / truckSpawnRate;
+            truckSpawnRate = remainder / (1 + ratio);
+            droppingSpawnRate = remainder - truckSpawnRate;
         }
 
         // The clamps run after rebalancing, so the sum can drift slightly off 1 at the extremes.
@@ -97,9 +97,9 @@ public class ObstaclesController : MonoBehaviour
         }
 
         // Remembered so the next validation can tell which of the three fields changed.
-        oldA = truckSpawnRate;
-        oldB = droppingSpawnRate;
-        oldC = carsAndSmallSpawnRate;
+        oldTruckSpawnRate = truckSpawnRate;
+        oldDroppingSpawnRate = droppingSpawnRate;
+        oldCarsAndSmallSpawnRate = carsAndSmallSpawnRate;
     }
 
 
