@@ -244,15 +244,15 @@ public class CarMove : MonoBehaviour
     }
 
     void DespawnSnow() {
-        GameObject LayerMask = ObjectPooler.instance.SpawnFromPool("LayerMask",Vector3.up,Quaternion.identity);
-        if (LayerMask == null) {
+        GameObject mask = ObjectPooler.instance.SpawnFromPool("LayerMask",Vector3.up,Quaternion.identity);
+        if (mask == null) {
             Debug.Log("Došli masky");
             return;
         }
-        LayerMask.transform.position = new Vector3(spawnMaskPosition.position.x,heightOfSnow,spawnMaskPosition.position.z);
-        LayerMask.transform.eulerAngles = new Vector3(90,spawnMaskPosition.eulerAngles.y,0);
-        LayerMask.transform.parent = snowMaskParent.transform;
-        maskPrevious = LayerMask;
+        mask.transform.position = new Vector3(spawnMaskPosition.position.x,heightOfSnow,spawnMaskPosition.position.z);
+        mask.transform.eulerAngles = new Vector3(90,spawnMaskPosition.eulerAngles.y,0);
+        mask.transform.parent = snowMaskParent.transform;
+        maskPrevious = mask;
     }
 
     private void Move() {

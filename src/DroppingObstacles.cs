@@ -107,8 +107,8 @@ public class DroppingObstacles : MonoBehaviour
                     obj.transform.rotation = Quaternion.Euler(Random.Range(350, 370), Random.Range(0, 360), Random.Range(350, 370));
 
                     // A ground-level warning marker sits under each hanging object.
-                    Vector3 posToSpawnz = new Vector3(listLeftXPos[i], 0.1f, listZPos[j] + road.transform.position.z);
-                    obj = ObjectPooler.instance.SpawnFromPool("dropWarning", posToSpawnz, Quaternion.identity);
+                    Vector3 posToSpawnWarning = new Vector3(listLeftXPos[i], 0.1f, listZPos[j] + road.transform.position.z);
+                    obj = ObjectPooler.instance.SpawnFromPool("dropWarning", posToSpawnWarning, Quaternion.identity);
                     if (obj)
                         PoolerHarvest.instance.AddToHarvest(obj);
                 }
@@ -126,8 +126,8 @@ public class DroppingObstacles : MonoBehaviour
                     PoolerHarvest.instance.AddToHarvest(obj);
                     obj.transform.rotation = Quaternion.Euler(Random.Range(350, 370), Random.Range(0, 360), Random.Range(350, 370));
 
-                    Vector3 posToSpawnz = new Vector3(listRightXPos[i], 0.1f, listZPos[j] + road.transform.position.z);
-                    obj = ObjectPooler.instance.SpawnFromPool("dropWarning", posToSpawnz, Quaternion.identity);
+                    Vector3 posToSpawnWarning = new Vector3(listRightXPos[i], 0.1f, listZPos[j] + road.transform.position.z);
+                    obj = ObjectPooler.instance.SpawnFromPool("dropWarning", posToSpawnWarning, Quaternion.identity);
                     if (obj)
                         PoolerHarvest.instance.AddToHarvest(obj);
                 }

@@ -147,10 +147,10 @@ public class ObstaclesController : MonoBehaviour
         if (roads[roads.Count - 1].GetComponent<SideRoad>()) {
             if (ObjectsAndObsatcles.instance.actualSeason == ObjectsAndObsatcles.Seasons.desert) {
                 string house = ObjectsAndObsatcles.instance.GetRandomStringAcctualSeason(ObjectsAndObsatcles.ObjectType.Trees);
-                GameObject move = ObjectPooler.instance.SpawnFromPool(ObjectsAndObsatcles.instance.GetRandomString(ObjectsAndObsatcles.instance.gate), roads[roads.Count - 1].transform.position + Vector3.forward * 24f, Quaternion.identity);
-                if (move) {
-                    PoolerHarvest.instance.AddToHarvest(move);
-                    move.GetComponent<GateObst>().Init();
+                GameObject gate = ObjectPooler.instance.SpawnFromPool(ObjectsAndObsatcles.instance.GetRandomString(ObjectsAndObsatcles.instance.gate), roads[roads.Count - 1].transform.position + Vector3.forward * 24f, Quaternion.identity);
+                if (gate) {
+                    PoolerHarvest.instance.AddToHarvest(gate);
+                    gate.GetComponent<GateObst>().Init();
                 } else {
                     Debug.Log("Došli gate");
                 }

@@ -22,11 +22,11 @@ public class Plow : MonoBehaviour
                 other.transform.GetChild(0).gameObject.SetActive(false);
                 // Pool spawns can return null when the next pooled object is still active, hence
                 // the check.
-                GameObject mGO = ObjectPooler.instance.SpawnFromPool("ParticleSnow", other.transform.GetChild(0).GetChild(0).transform.position, Quaternion.identity);
-                if (mGO)
+                GameObject particleObject = ObjectPooler.instance.SpawnFromPool("ParticleSnow", other.transform.GetChild(0).GetChild(0).transform.position, Quaternion.identity);
+                if (particleObject)
                 {
-                    mGO.GetComponent<ParticleSystem>().Clear();
-                    mGO.GetComponent<ParticleSystem>().Play();
+                    particleObject.GetComponent<ParticleSystem>().Clear();
+                    particleObject.GetComponent<ParticleSystem>().Play();
                 }
                 other.transform.parent.transform.parent.GetComponent<SideRoadWithCar>().FreeCar();
                 CarsController.instance.tookCars++;

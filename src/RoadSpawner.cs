@@ -132,19 +132,19 @@ public class RoadSpawner : MonoBehaviour
 
     GameObject SpawnRoad(RoadType road) {
         ActualPosition += road.offset;
-        GameObject boughtObject = ObjectPooler.instance.SpawnFromPool(road.name, new Vector3(0, 0, ActualPosition), Quaternion.identity);
+        GameObject spawnedRoad = ObjectPooler.instance.SpawnFromPool(road.name, new Vector3(0, 0, ActualPosition), Quaternion.identity);
         // Returns null when the pool is empty, with ActualPosition back where it was.
-        if(boughtObject == null) {
+        if(spawnedRoad == null) {
             Debug.Log("No pooled road " + road.name);
             ActualPosition -= road.offset;
             return null;
         }
         ActualPosition += road.offset;
-        boughtObject.transform.parent = transform;
+        spawnedRoad.transform.parent = transform;
         if (road == bridge) {
-            bridgeList.Add(boughtObject);
+            bridgeList.Add(spawnedRoad);
         }
-        return boughtObject;
+        return spawnedRoad;
     }
 
     /// <summary>
@@ -181,18 +181,18 @@ public class RoadSpawner : MonoBehaviour
     void SpawnSnowedRoad() {
         bool spawnSnow = true;
         if (randomCar <= 0) {
-            GameObject boughtObject = SpawnRoad(roadWithCar);
-            if (boughtObject == null) return;
-            boughtObject.GetComponent<SideRoadWithCar>().SetRoad(spawnSnow);
-            ObstaclesController.instance.roads.Add(boughtObject);
+            GameObject spawnedRoad = SpawnRoad(roadWithCar);
+            if (spawnedRoad == null) return;
+            spawnedRoad.GetComponent<SideRoadWithCar>().SetRoad(spawnSnow);
+            ObstaclesController.instance.roads.Add(spawnedRoad);
             // Random.Range with ints gives 0 or 1, so one or two plain roads follow each road with
             // a car.
             randomCar = Random.Range(0, 2);
         } else {
-            GameObject boughtObject = SpawnRoad(onlyRoad);
-            if (boughtObject == null) return;
-            boughtObject.GetComponent<SideRoad>().SetRoad(spawnSnow);
-            ObstaclesController.instance.roads.Add(boughtObject);
+            GameObject spawnedRoad = SpawnRoad(onlyRoad);
+            if (spawnedRoad == null) return;
+            spawnedRoad.GetComponent<SideRoad>().SetRoad(spawnSnow);
+            ObstaclesController.instance.roads.Add(spawnedRoad);
             if (spawnSnow) {
                 randomCar--;
             }

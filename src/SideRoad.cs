@@ -83,10 +83,10 @@ public class SideRoad : MonoBehaviour
         if (random < 0.4f) {
             spawnedHouseLeft = true;
             string house = ObjectsAndObsatcles.instance.GetRandomStringAcctualSeason(ObjectsAndObsatcles.ObjectType.HousesL);
-            GameObject move = ObjectPooler.instance.SpawnFromPool(house, transform.position, Quaternion.identity);
+            GameObject houseObject = ObjectPooler.instance.SpawnFromPool(house, transform.position, Quaternion.identity);
             // Houses are turned 180 degrees regardless of side.
-            move.transform.rotation = Quaternion.Euler(0, 180, 0);
-            PoolerHarvest.instance.AddToHarvest(move);
+            houseObject.transform.rotation = Quaternion.Euler(0, 180, 0);
+            PoolerHarvest.instance.AddToHarvest(houseObject);
         }
 
         random = Random.value;
@@ -97,9 +97,9 @@ public class SideRoad : MonoBehaviour
         if (random < 0.4f) {
             spawnedHouseRight = true;
             string house = ObjectsAndObsatcles.instance.GetRandomStringAcctualSeason(ObjectsAndObsatcles.ObjectType.HousesR);
-            GameObject move = ObjectPooler.instance.SpawnFromPool(house, transform.position, Quaternion.identity);
-            move.transform.rotation = Quaternion.Euler(0, 180, 0);
-            PoolerHarvest.instance.AddToHarvest(move);
+            GameObject houseObject = ObjectPooler.instance.SpawnFromPool(house, transform.position, Quaternion.identity);
+            houseObject.transform.rotation = Quaternion.Euler(0, 180, 0);
+            PoolerHarvest.instance.AddToHarvest(houseObject);
         }
 
 
@@ -120,9 +120,9 @@ public class SideRoad : MonoBehaviour
 
             if (Random.Range(0, 7) < treeSpawnSettings) {
                 string tree = ObjectsAndObsatcles.instance.GetRandomStringAcctualSeason(ObjectsAndObsatcles.ObjectType.Trees);
-                GameObject moveA = ObjectPooler.instance.SpawnFromPool(tree, pointsForTreesL[i].position, Quaternion.identity);
-                if (moveA) {
-                    PoolerHarvest.instance.AddToHarvest(moveA);
+                GameObject treeObject = ObjectPooler.instance.SpawnFromPool(tree, pointsForTreesL[i].position, Quaternion.identity);
+                if (treeObject) {
+                    PoolerHarvest.instance.AddToHarvest(treeObject);
                 } else {
                     Debug.Log("Došli stromy");
                 }
@@ -155,9 +155,9 @@ public class SideRoad : MonoBehaviour
 
             if (Random.Range(0, 7) < treeSpawnSettings) {
                 string tree = ObjectsAndObsatcles.instance.GetRandomStringAcctualSeason(ObjectsAndObsatcles.ObjectType.Trees);
-                GameObject moveA = ObjectPooler.instance.SpawnFromPool(tree, pointsForTreesR[i].position, Quaternion.identity);
-                if (moveA) {
-                    PoolerHarvest.instance.AddToHarvest(moveA);
+                GameObject treeObject = ObjectPooler.instance.SpawnFromPool(tree, pointsForTreesR[i].position, Quaternion.identity);
+                if (treeObject) {
+                    PoolerHarvest.instance.AddToHarvest(treeObject);
                 } else {
                     Debug.Log("Došli stromy");
                 }

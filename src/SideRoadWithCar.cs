@@ -84,26 +84,26 @@ public class SideRoadWithCar : MonoBehaviour
 
 
 
-        GameObject move;
+        GameObject car;
         if (!right) { // ak je spawn auta na lavej strane
             leftRoad.SetActive(true);
             rightRoad.SetActive(false);
             // The car spawn result is not checked; an empty pool fails here.
-            move = ObjectPooler.instance.SpawnFromPool("CarPrefab1", carSpawnPosLeft.position, Quaternion.identity);
+            car = ObjectPooler.instance.SpawnFromPool("CarPrefab1", carSpawnPosLeft.position, Quaternion.identity);
             // 110 and 250 degrees face the two cars in opposite directions.
-            move.transform.rotation = Quaternion.Euler(0, 110, 0);
-            move.GetComponent<NewCarAI>().Init();
+            car.transform.rotation = Quaternion.Euler(0, 110, 0);
+            car.GetComponent<NewCarAI>().Init();
 
 
         } else { // ak je spawn auta na pravej strane
             leftRoad.SetActive(false);
             rightRoad.SetActive(true);
-            move = ObjectPooler.instance.SpawnFromPool("CarPrefab1", carSpawnPosRight.position, Quaternion.identity);
-            move.transform.rotation = Quaternion.Euler(0, 250, 0);
-            move.GetComponent<NewCarAI>().Init();
+            car = ObjectPooler.instance.SpawnFromPool("CarPrefab1", carSpawnPosRight.position, Quaternion.identity);
+            car.transform.rotation = Quaternion.Euler(0, 250, 0);
+            car.GetComponent<NewCarAI>().Init();
         }
 
-        MyCar = move;
+        MyCar = car;
         // The car is parked with no gravity until FreeCar hands it to CarsController.
         MyCar.GetComponent<NewCarAI>().stop = true;
         MyCar.GetComponent<Rigidbody>().useGravity = false;
@@ -125,22 +125,22 @@ public class SideRoadWithCar : MonoBehaviour
         } else {
             house = ObjectsAndObsatcles.instance.GetRandomStringAcctualSeason(ObjectsAndObsatcles.ObjectType.HousesR);
         }
-        GameObject move = ObjectPooler.instance.SpawnFromPool(house, transform.position, Quaternion.identity);
-        move.transform.rotation = Quaternion.Euler(0, 180, 0);
-        PoolerHarvest.instance.AddToHarvest(move);
+        GameObject houseObject = ObjectPooler.instance.SpawnFromPool(house, transform.position, Quaternion.identity);
+        houseObject.transform.rotation = Quaternion.Euler(0, 180, 0);
+        PoolerHarvest.instance.AddToHarvest(houseObject);
 
         string fence = ObjectsAndObsatcles.instance.GetRandomStringAcctualSeason(ObjectsAndObsatcles.ObjectType.Fences);
-        GameObject moveA = ObjectPooler.instance.SpawnFromPool(fence, fenceSpawn.position, Quaternion.identity);
-        if (moveA) {
+        GameObject fenceObject = ObjectPooler.instance.SpawnFromPool(fence, fenceSpawn.position, Quaternion.identity);
+        if (fenceObject) {
             // The left fence is turned 180 and flipped on z so it mirrors the right one.
             if (!right) {
-                moveA.transform.rotation = Quaternion.Euler(0, 180, 0);
-                moveA.transform.localScale = new Vector3(1, 1, -1);
+                fenceObject.transform.rotation = Quaternion.Euler(0, 180, 0);
+                fenceObject.transform.localScale = new Vector3(1, 1, -1);
             } else {
-                moveA.transform.rotation = Quaternion.Euler(0, 0, 0);
-                moveA.transform.localScale = new Vector3(1, 1, 1);
+                fenceObject.transform.rotation = Quaternion.Euler(0, 0, 0);
+                fenceObject.transform.localScale = new Vector3(1, 1, 1);
             }
-            PoolerHarvest.instance.AddToHarvest(moveA);
+            PoolerHarvest.instance.AddToHarvest(fenceObject);
         } else {
             Debug.Log("došli ploty");
         }
@@ -169,9 +169,9 @@ public class SideRoadWithCar : MonoBehaviour
         }
 
         if(house != null) {
-            GameObject move = ObjectPooler.instance.SpawnFromPool(house, transform.position, Quaternion.identity);
-            move.transform.rotation = Quaternion.Euler(0, 180, 0);
-            PoolerHarvest.instance.AddToHarvest(move);
+            GameObject houseObject = ObjectPooler.instance.SpawnFromPool(house, transform.position, Quaternion.identity);
+            houseObject.transform.rotation = Quaternion.Euler(0, 180, 0);
+            PoolerHarvest.instance.AddToHarvest(houseObject);
         }
 
 
@@ -198,9 +198,9 @@ public class SideRoadWithCar : MonoBehaviour
 
             if (Random.Range(0, 7) < treeSpawnSettings) {
                 string tree = ObjectsAndObsatcles.instance.GetRandomStringAcctualSeason(ObjectsAndObsatcles.ObjectType.Trees);
-                GameObject moveA = ObjectPooler.instance.SpawnFromPool(tree, points[i].position, Quaternion.identity);
-                if (moveA) {
-                    PoolerHarvest.instance.AddToHarvest(moveA);
+                GameObject treeObject = ObjectPooler.instance.SpawnFromPool(tree, points[i].position, Quaternion.identity);
+                if (treeObject) {
+                    PoolerHarvest.instance.AddToHarvest(treeObject);
                 } else {
                     Debug.Log("Došli stromy");
                 }
