@@ -29,8 +29,7 @@ public class Path : MonoBehaviour
         // An empty list yields infinite distance, so the first frame always records a point.
         if (DistanceToLastPoint(PlayerGO.transform.position) > pointDistance)
         {
-            Vector3 tmp = PlayerGO.transform.position;
-            points.Add(tmp);
+            points.Add(PlayerGO.transform.position);
         }
         DeletePoints();
     }

@@ -47,7 +47,7 @@ public class SetLocalizedText : MonoBehaviour
         }
         if (caseType == CASE_TYPE.TMPRO)
         {
-            (GetComponent("TextMeshProUGUI") as TextMeshProUGUI).text = LocalizationManager.i.GetText(StringID).Replace("\\n", "\n");
+            GetComponent<TextMeshProUGUI>().text = LocalizationManager.i.GetText(StringID).Replace("\\n", "\n");
             return;
         }
         // Any other case type writes the text unchanged.

@@ -133,7 +133,7 @@ public class UIController : MonoBehaviour
     {
         // The localized label is uppercased and the number appended, e.g. level 3 gives that text
         // plus " 3".
-        LevelText.text = LocalizationManager.i.GetText("Level_x").ToUpper() + " " + level;
+        LevelText.text = LocalizationManager.i.GetText(LString.LEVEL_X).ToUpper() + " " + level;
     }
     public void CoinAddAnim()
     {

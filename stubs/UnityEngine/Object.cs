@@ -154,8 +154,6 @@ namespace UnityEngine
             return default;
         }
 
-        public Component GetComponent(string type) => components.Find(c => c.GetType().Name == type);
-
         public void SetActive(bool value)
         {
             if (active == value) return;
@@ -179,7 +177,6 @@ namespace UnityEngine
         public string tag => owner.tag;
         public override string name { get => owner.name; set => owner.name = value; }
         public T GetComponent<T>() => owner.GetComponent<T>();
-        public Component GetComponent(string type) => owner.GetComponent(type);
 
         internal T GetComponentInParent<T>() where T : Component
         {
